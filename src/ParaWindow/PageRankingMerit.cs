@@ -1,0 +1,50 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace ParaWindow{
+	/// <summary>
+	/// Lists every ranking reward, showing unlocked text or the entrant count needed.
+	/// </summary>
+	public class PageRankingMerit : MonoBehaviour {
+
+
+		GameData gd;
+
+		public Text text_text;
+
+
+		// Use this for initialization
+		void Start () {
+			this.gd = GameObject.Find ("GameData").GetComponent<GameData> ();
+			this.setText ();
+		}
+		
+		void Update () {
+	
+		}
+
+		void setText(){
+
+			string text = string.Empty;
+			for (int i = 0; i < this.gd.getRankingMeritEntryNumMax (); i++) {
+								GameData.RankingMerit rike = (GameData.RankingMerit)i;
+				if (gd.isRankingMerit (rike)) {
+					text += this.gd.getRankingMeritText(rike) + "\n";
+				}else{
+                    if (!SaveData.english)
+                    {
+                        text += "?????:参加者" + this.gd.getRankingMeritEntryNum(rike) + "人でｱﾝﾛｯｸ\n";
+                    }
+                    else
+                    {
+                        text += "?????:Unlock by " + this.gd.getRankingMeritEntryNum(rike) + " people\n";
+                    }
+				}
+						}
+
+			this.text_text.text = text;
+
+		}
+
+	}
+}
