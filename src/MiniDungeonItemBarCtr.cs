@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MiniDungeonItemBarCtr : MonoBehaviour {
+	public class Item {
+	}
+}

@@ -1,0 +1,4 @@
+namespace SpecialTime.Ctr {
+	public class SpecialTimeData {
+	}
+}
