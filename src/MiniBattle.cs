@@ -623,21 +623,21 @@ public class MiniBattle : MonoBehaviour {
 					if(SaveData.english==false) {
 						bd.text=braveCharaData.name+"は攻撃に変更された！";
 					} else {
-						bd.text=enemyCharaData.name+" became Attacks!";
+						bd.text=braveCharaData.name+" became Attacks!";
 					}
 					break;
 				case Te.GUARD:
 					if(SaveData.english==false) {
 						bd.text=braveCharaData.name+"は防御に変更された！";
 					} else {
-						bd.text=enemyCharaData.name+" became Guards!";
+						bd.text=braveCharaData.name+" became Guards!";
 					}
 					break;
 				case Te.MAGIC:
 					if(SaveData.english==false) {
 						bd.text=braveCharaData.name+"は呪文に変更された！";
 					} else {
-						bd.text=enemyCharaData.name+" became Magic!";
+						bd.text=braveCharaData.name+" became Magic!";
 					}
 					break;
 			}

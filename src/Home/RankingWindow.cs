@@ -675,7 +675,7 @@ namespace Home
 			}
 			// Outside DEBUG, once a last-day stamp exists, the reward is skipped until
 			// isOverTimeDay reports a new day.
-			if (!GameData.DEBUG && gd.sd.rankData.rankData[rankingIndex].limit_lastday.Length > 0 && !w.isOverTimeDay(ref gd.sd.rankData.limit_lastday))
+			if (!GameData.DEBUG && gd.sd.rankData.rankData[rankingIndex].limit_lastday.Length > 0 && !w.isOverTimeDay(ref gd.sd.rankData.rankData[rankingIndex].limit_lastday))
 			{
 				gd.save();
 				changeScene(Scene.WAIT);
