@@ -150,8 +150,4 @@ public static partial class HomeScene
 		return q;
 	}
 
-	static void RegisterPrefabs()
-	{
-		windows.Clear();
-	}
 }

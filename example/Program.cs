@@ -134,6 +134,8 @@ public static class Program
 		if (!t.gameObject.activeSelf) return;
 		Text text = t.gameObject.GetComponent<Text>();
 		if (text != null) Console.WriteLine(path + ": " + text.text.Replace("\n", "\\n"));
+		InputField input = t.gameObject.GetComponent<InputField>();
+		if (input != null) Console.WriteLine(path + ": [" + input.text + "]");
 		foreach (Transform c in children(t.Cast<Transform>())) showTree(c, path + "/" + HomeScene.Name(c));
 	}
 	static IEnumerable<Transform> children(IEnumerable<Transform> list) { return list.ToList(); }
