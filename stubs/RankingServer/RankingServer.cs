@@ -99,7 +99,7 @@ public static class RankingServer
 	{
 		string[] names = { "index", "id", "name", "score", "chara", "mao", "daimao", "aoryu", "gold" };
 		string text = string.Concat(names.Select(n => f[n] + "\t"));
-		bool hashNG = !hash(text).Equals(f["hash"], StringComparison.OrdinalIgnoreCase);
+		bool hashNG = !Hash(text).Equals(f["hash"], StringComparison.OrdinalIgnoreCase);
 		List<Entry> list = ranking(f["index"]);
 		Entry e = list.FirstOrDefault(x => x.id == f["id"]);
 		if (e == null) list.Add(e = new Entry { id = f["id"] });
@@ -120,7 +120,7 @@ public static class RankingServer
 		int rank = sorted(f["index"]).IndexOf(e) + 1;
 		string[] d = { e.id, "" + rank, "" + list.Count, sendNG ? "1" : "0", hashNG ? "1" : "0", goldNG ? "1" : "0" };
 		string fields = string.Concat(d.Where(x => x.Trim().Length > 0).Select(x => x + "\t"));
-		return new Dictionary<string, object> { { "rank", rank }, { "num", list.Count }, { "ddd", encrypt(fields + hash(fields)) } };
+		return new Dictionary<string, object> { { "rank", rank }, { "num", list.Count }, { "ddd", Encrypt(fields + Hash(fields)) } };
 	}
 
 	/// <summary>Rows start to end, tab-separated in the game's DataPara order, one a line.</summary>
@@ -149,12 +149,12 @@ public static class RankingServer
 		return new Dictionary<string, object> { { "rankresultok", ok } };
 	}
 
-	static string hash(string text)
+	public static string Hash(string text)
 	{
 		return Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(SALT + text)));
 	}
 
-	static string encrypt(string text)
+	public static string Encrypt(string text)
 	{
 		using (Aes aes = Aes.Create())
 		{
