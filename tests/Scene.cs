@@ -39,9 +39,9 @@ static class Scene
 			if (done()) return;
 			if (tap && i % 10 == 0) Input.Tap();
 			PlayerLoop.RunFrame(1f / 60);
-			if (i % 10 == 0) Thread.Sleep(1);
+			Thread.Sleep(1);
 		}
-		throw new Exception("timed out");
+		throw new Exception("timed out " + string.Join("; ", PlayerLoop.exceptions));
 	}
 
 	public static T Find<T>(string path) { return HomeScene.Find(path).GetComponent<T>(); }
