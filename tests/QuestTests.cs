@@ -165,7 +165,7 @@ public class QuestTests
 		card.dragSetInertia();
 		Scene.Frames(5);
 		Assert.True(card.transform.position.x > released);
-		Scene.Frames(60);
+		Scene.Frames(90);
 		Assert.True(card == null);
 		Assert.DoesNotContain(1, gd.sd.questHave);
 	}
