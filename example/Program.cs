@@ -105,7 +105,7 @@ public static class Program
 		Component c = g.GetComponents<Component>().First(x => x.GetType().Name == w[0]);
 		for (Type t = c.GetType(); t != null; t = t.BaseType)
 		{
-			BindingFlags f = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly;
+			BindingFlags f = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
 			FieldInfo fi = t.GetField(w[1], f);
 			if (fi != null) return "" + fi.GetValue(c);
 			PropertyInfo pi = t.GetProperty(w[1], f);
