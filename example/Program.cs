@@ -102,7 +102,7 @@ public static class Program
 	static string get(GameObject g, string member)
 	{
 		string[] w = member.Split('.');
-		Component c = g.GetComponents<Component>().First(x => x.GetType().Name == w[0]);
+		object c = w[0] == "GameObject" ? g : g.GetComponents<Component>().First(x => isA(x.GetType(), w[0]));
 		for (Type t = c.GetType(); t != null; t = t.BaseType)
 		{
 			BindingFlags f = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
@@ -113,6 +113,8 @@ public static class Program
 		}
 		throw new Exception("no " + member);
 	}
+
+	static bool isA(Type t, string name) { return t != null && (t.Name == name || isA(t.BaseType, name)); }
 
 	/// <summary>Every active object with a Text, with its path; then the sounds since the last show.</summary>
 	static void show(string path)
