@@ -22,7 +22,7 @@ public class GameData : MonoBehaviour {
 	public QuestDataLib lib_q;
 	public ItemDataLib lib_item;
 	public BraveDataLib lib_b;
-	public BraveMeritDataLib lib_merit;
+	BraveMeritDataLib lib_merit;
 	public MySound s;
 
 	/// <summary>

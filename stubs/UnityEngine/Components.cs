@@ -52,16 +52,11 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public float volume = 1;
-		public bool isPlaying;
 		/// <summary>The name of what it last played.</summary>
 		public string lastPlayed;
 
-		public void Play()
-		{
-			isPlaying = clip != null;
-			if (clip != null) record(clip);
-		}
-		public void Stop() { isPlaying = false; }
+		public void Play() { if (clip != null) record(clip); }
+		public void Stop() { }
 		public void PlayOneShot(AudioClip c) { if (c != null) record(c); }
 		public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
 		void record(AudioClip c)

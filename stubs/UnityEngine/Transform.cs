@@ -11,7 +11,7 @@ namespace UnityEngine
 		public Vector3 localPosition;
 		public Vector3 localScale = Vector3.one;
 
-		public Transform parent { get { return parentT; } set { SetParent(value); } }
+		public Transform parent { get { return parentT; } }
 		public int childCount { get { return children.Count; } }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
