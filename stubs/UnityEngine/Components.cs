@@ -58,7 +58,6 @@ namespace UnityEngine
 		public void Play() { if (clip != null) record(clip); }
 		public void Stop() { }
 		public void PlayOneShot(AudioClip c) { if (c != null) record(c); }
-		public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
 		void record(AudioClip c)
 		{
 			lastPlayed = c.name;

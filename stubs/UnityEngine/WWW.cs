@@ -20,15 +20,13 @@ namespace UnityEngine
 		string body = string.Empty;
 		string failure;
 
-		public WWW(string url) : this(url, null) { }
 		public WWW(string url, WWWForm form)
 		{
 			Task.Run(async () =>
 			{
 				try
 				{
-					HttpResponseMessage r = form == null ? await client.GetAsync(url)
-						: await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
+					HttpResponseMessage r = await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
 					body = await r.Content.ReadAsStringAsync();
 					if (!r.IsSuccessStatusCode) failure = (int)r.StatusCode + " " + r.ReasonPhrase;
 				}
