@@ -38,13 +38,14 @@ public class QuestTests
 		QuestWindow card = Cards(gd, 4)[0];
 		Assert.Equal("Over the mo\nuntain path\n", card.text_title.text);
 		card.tap();
+		gd.sd.questNumMax = 0;
 		Scene.Frames(200);
 		Assert.True(card == null);
 		Assert.Equal(4, gd.getLv());
 		Assert.Equal(5, gd.getSindo());
 		Assert.Equal(2, gd.getBraveData().items.Single().ID);
 		Assert.Equal(1, gd.sd.questData[4].successNum);
-		Assert.DoesNotContain(4, gd.sd.questHave);
+		Assert.Empty(gd.sd.questHave);
 		Assert.Equal("Lv4", Scene.Text("CanvasHome/HUD/LvCtr"));
 		Assert.Equal("Devil lord Castle 195", Scene.Text("CanvasHome/HUD/MaoBarCtr"));
 		Assert.Equal(5f / 200, Scene.Find<UnityEngine.UI.Image>("CanvasHome/HUD/MapWalk").fillAmount);
@@ -165,6 +166,7 @@ public class QuestTests
 		card.dragSetInertia();
 		Scene.Frames(5);
 		Assert.True(card.transform.position.x > released);
+		gd.sd.questNumMax = 0;
 		Scene.Frames(90);
 		Assert.True(card == null);
 		Assert.DoesNotContain(1, gd.sd.questHave);
