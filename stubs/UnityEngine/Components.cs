@@ -52,17 +52,11 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public float volume = 1;
-		/// <summary>The name of what it last played.</summary>
-		public string lastPlayed;
 
 		public void Play() { if (clip != null) record(clip); }
 		public void Stop() { }
 		public void PlayOneShot(AudioClip c) { if (c != null) record(c); }
-		void record(AudioClip c)
-		{
-			lastPlayed = c.name;
-			played.Add(c.name);
-		}
+		void record(AudioClip c) { played.Add(c.name); }
 	}
 
 	public struct AnimatorStateInfo

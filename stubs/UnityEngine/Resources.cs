@@ -69,12 +69,8 @@ namespace UnityEngine
 
 		static TextAsset loadText(string path)
 		{
-			foreach (string ext in new string[] { ".csv", ".txt" })
-			{
-				string f = Path.Combine(folder, path + ext);
-				if (File.Exists(f)) return new TextAsset { name = path, text = File.ReadAllText(f) };
-			}
-			return null;
+			string f = Path.Combine(folder, path + ".csv");
+			return File.Exists(f) ? new TextAsset { name = path, text = File.ReadAllText(f) } : null;
 		}
 	}
 }
