@@ -1058,6 +1058,7 @@ public class MiniBattle : MonoBehaviour {
 				int recover=(int)(enemyCharaData.getPara(CharacterData.Para.HPMAX)*0.15f);
 				if(recover<1) recover=1;
 				bd=new BattleData();
+				bd.target=BattleData.Target.ENEMY;
 				bd.recover=recover;
 				if(SaveData.english==false) {
 					bd.text=enemyCharaData.name+"はHPが"+recover+"回復した！";
@@ -1905,7 +1906,8 @@ public class MiniBattle : MonoBehaviour {
 							if(te[ii-1]== md.te_type[0]) te[ii]= md.te_type[1];
 							else te[ii]= md.te_type[0];
 						} else {
-							te[ii]=(Te)(int)Mathf.Repeat((int)te[ii-1]+1, 2);
+							// All three hands sit at their own index; a single hand repeats.
+							te[ii]=md.te_type[(int)Mathf.Repeat((int)te[ii-1]+1, md.te_type.Length)];
 						}
 					}
 				} else
@@ -1918,7 +1920,7 @@ public class MiniBattle : MonoBehaviour {
 							if(te[ii-1]== md.te_type[0]) te[ii]= md.te_type[1];
 							else te[ii]= md.te_type[0];
 						} else {
-							te[ii]=(Te)(int)Mathf.Repeat((int)te[ii-1]-1, 2);
+							te[ii]=md.te_type[(int)Mathf.Repeat((int)te[ii-1]-1, md.te_type.Length)];
 						}
 					}
 				}

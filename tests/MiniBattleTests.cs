@@ -111,6 +111,35 @@ public class MiniBattleTests
 		Assert.Equal(2, t.monsterD[3].te.Count(x => x == Te.RANDOM3));
 		Assert.Equal(1, t.monsterD[4].te.Count(x => x == Te.RANDOM2));
 		Assert.Single(t.monsterD[11].te_type);
+		Ordered(t);
+		gd = Scene.New();
+		gd.sd.minib_firstHelp = true;
+		HomeScene.Open("minibattle");
+		Scene.Frames(1);
+		Ordered(gd.sd.minib_data);
+	}
+
+	/// <summary>The three-hand tables in order step through all three hands, up (Witch, Black
+	/// dragon, Confusing mage) or down (Hydra, Werewolf), past the random slots.</summary>
+	static void Ordered(MiniBattleSaveData t)
+	{
+		foreach (var (id, step) in new[] { (5, 1), (9, 1), (17, 1), (7, 2), (19, 2) })
+		{
+			Te[] te = t.monsterD[id].te;
+			for (int i = 1; i < te.Length; i++)
+				if (te[i - 1] <= Te.MAGIC && te[i] <= Te.MAGIC && te[i - 1] != te[i])
+					Assert.Equal((Te)(((int)te[i - 1] + step) % 3), te[i]);
+		}
+	}
+
+	[Fact]
+	public void AnEnemysRecoveryRaisesItsHp()
+	{
+		GameData gd = Scene.New();
+		MiniBattle mb = Tower(gd, 20, 14, new[] { Te.GUARD }, 10);
+		Command(mb, 2);
+		for (int i = 0; i < 60 && EnemyHp(mb) == "65/90"; i++) Command(mb, 1);
+		Assert.Equal("78/90", EnemyHp(mb));
 	}
 
 	[Fact]
