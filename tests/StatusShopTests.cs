@@ -46,6 +46,7 @@ public class StatusShopTests
 		HomeScene.Open("status").GetComponent<ParaWindow.ParaWindow>().setBoxMode(1);
 		Scene.Frames(1);
 		Assert.StartsWith("Lv:7", Scene.Text("CanvasHome/status/Page1/Text_para"));
+		Assert.Equal("クエスト成功率+10%\nミニバトルのクリティカル+5%\n", Scene.Text("CanvasHome/status/Page1/Text_ability"));
 		Assert.Equal(string.Empty, Scene.Text("CanvasHome/status/Page1/Text_mao"));
 		Scene.Find<InputField>("CanvasHome/status/Page1/Input_name").text = "Lea";
 		PageNext();

@@ -47,8 +47,8 @@ namespace ParaWindow{
 			for(int i = 0;i<3;i++){
 				// The three brave IDs run from 1000 to 1002.
 				CharacterData.BraveID bid =(CharacterData.BraveID)(1000+i);
-				// Abilities show for the active brave's own ID or any merit already unlocked.
-				if(this.gd.getBraveData().getBraveID() == bid || this.gd.isMeritOK(bid)){
+				// Abilities show for the shown brave's own ID or any merit already unlocked.
+				if(bd.getBraveID() == bid || this.gd.isMeritOK(bid)){
 					for(int x = 0;x<this.gd.getBraveMeritNumMax();x++){
 						// Merit text fields start at parameter index 3; a null result is skipped.
 						string addtext = this.gd.getBraveMeritTextPlus((BraveMeritDataLib.Para)(3+x),bid);
