@@ -47,6 +47,7 @@ public class UIImageEffectBlinkColor : MonoBehaviour {
 			if (this.timeC >= this.stopTime) {
 				this.timeC = 0;
 				this.stop ();
+				return;
 			}
 		}
 		Color target = this.img.color;

@@ -96,10 +96,11 @@ namespace Home
 		{
 			this.data = data;
 			// A row with fewer than two fields or an empty USERID is treated as empty. Its data is
-			// cleared, so button shows nothing and the row keeps its previous look.
+			// cleared, so button shows nothing, and the row shows no data.
 			if (data.Length < 2 || data[1].Length < 1)
 			{
 				this.data = null;
+				setNoData();
 				return;
 			}
 			img_back.color = new Color(1f, 1f, 1f, 0.68235296f);
@@ -109,6 +110,10 @@ namespace Home
 			{
 				img_rankOkan.sprite = sprites_okan[rank - 1];
 				img_rankOkan.enabled = true;
+			}
+			else
+			{
+				img_rankOkan.enabled = false;
 			}
 
 			// The player's own row, matched by name, overrides any crown with sprite 3 and a blue
