@@ -186,8 +186,8 @@ public class QuestWindow : MonoBehaviour {
         // bonus==0:通常クエスト
         // bonus==1:金ボーナス
         // bonus==3:隠しボス
-        int type = ((MyDataLib)lib_q).get(questID, 6);
-        int bonus = ((MyDataLib)lib_q).get(questID, 7);
+        int type = lib_q.get(questID, QuestDataLib.Para.TYPE);
+        int bonus = lib_q.get(questID, QuestDataLib.Para.BONUS);
         // Window colour depends on the pair of type and bonus; later matches overwrite earlier
         // ones, and the original alpha is kept.
         if (type == 0 || type == 1 || type == 4 )
@@ -272,8 +272,8 @@ public class QuestWindow : MonoBehaviour {
         }
         if (!SaveData.english)
         {
-            text_title.text = ((MyDataLib)lib_q).getS(questID, 1);
-            switch (((MyDataLib)lib_q).get(questID, 6))
+            text_title.text = lib_q.getS(questID, QuestDataLib.Para.NAME);
+            switch (lib_q.get(questID, QuestDataLib.Para.TYPE))
             {
                 case 2:
                     text_title.text = "[ボス]\n" + text_title.text;
@@ -296,8 +296,8 @@ public class QuestWindow : MonoBehaviour {
         {
             // English titles are split into lines of 11 via splitNum; the boss tag goes before the
             // first line only.
-            string[] strs = w.splitNum(((MyDataLib)lib_q).getS(questID, 2), 11);
-            switch (((MyDataLib)lib_q).get(questID, 6))
+            string[] strs = w.splitNum(lib_q.getS(questID, QuestDataLib.Para.NAMEEN), 11);
+            switch (lib_q.get(questID, QuestDataLib.Para.TYPE))
             {
                 case 2:
                     strs[0] = "[Boss]\n"+ strs[0];
@@ -735,11 +735,11 @@ public class QuestWindow : MonoBehaviour {
                     string s = "";
                     if (!SaveData.english)
                     {
-                        s = gd.lib_item.getS(itemID, 1);
+                        s = gd.lib_item.getS(itemID, ItemDataLib.Para.NAME);
                     }
                     else
                     {
-                        s = gd.lib_item.getS(itemID, 2);
+                        s = gd.lib_item.getS(itemID, ItemDataLib.Para.NAMEEN);
                     }
                     makeQuestResultItem(s);
                 }
@@ -886,8 +886,7 @@ public class QuestWindow : MonoBehaviour {
             drag_now = false;
             return;
         }
-        bool ok = false;
-        ok = QuestCtr.setFront(this);
+        bool ok = QuestCtr.setFront(this);
         if (QuestCtr.TEST == false)
         {
             // When the card was brought to the front and still overlaps another card, the first
