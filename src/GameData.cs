@@ -203,7 +203,7 @@ public class GameData : MonoBehaviour {
 	public int getMeritQuest() {
 		int per = 0;
 		for (int i = 0; i < SaveData.BRAVE_TYPE_NUM; i++) {
-			CharacterData.BraveID bid = (CharacterData.BraveID)((int)CharacterData.BraveID.BRAVE + i);
+			CharacterData.BraveID bid = CharacterData.BraveID.BRAVE + i;
 			if (getBraveData().getBraveID() == bid || isMeritOK(bid)) {
 				per += lib_merit.get((int)bid, BraveMeritDataLib.Para.QUEST_SUCCESS);
 			}

@@ -44,14 +44,14 @@ namespace ParaWindow{
 					+ "\n";
 
 			string abilitytext = string.Empty;
-			for(int i = 0;i<3;i++){
+			for(int i = 0;i<SaveData.BRAVE_TYPE_NUM;i++){
 				// The three brave IDs run from 1000 to 1002.
-				CharacterData.BraveID bid =(CharacterData.BraveID)(1000+i);
+				CharacterData.BraveID bid =CharacterData.BraveID.BRAVE+i;
 				// Abilities show for the shown brave's own ID or any merit already unlocked.
 				if(bd.getBraveID() == bid || this.gd.isMeritOK(bid)){
 					for(int x = 0;x<this.gd.getBraveMeritNumMax();x++){
-						// Merit text fields start at parameter index 3; a null result is skipped.
-						string addtext = this.gd.getBraveMeritTextPlus((BraveMeritDataLib.Para)(3+x),bid);
+						// Merit text fields start at TEXT1; a null result is skipped.
+						string addtext = this.gd.getBraveMeritTextPlus(BraveMeritDataLib.Para.TEXT1+x,bid);
 						if(addtext != null){
 							abilitytext += addtext + "\n";
 						}
