@@ -369,7 +369,7 @@ namespace Home
 			if (si[0] > gd.sd.rankData.rankData[rankingIndex].lastScore)
 			{
 				score_hold = si[0];
-				rCGI.rankingScoreAdd(rankingIndex, si[0], (int)si[1], gd.sd);
+				rCGI.rankingScoreAdd(rankingIndex, si[0], si[1], gd.sd);
 			}
 			else
 			{
@@ -407,34 +407,34 @@ namespace Home
 						// must match rank and entry count, and the last field must equal a hash of
 						// the other non-blank fields. Any mismatch or a flagged field records a
 						// marker through addCake or gold_ng.
-						string sd = j.getStr("ddd");
-						sd = w.hukugo(sd, GameData.getCakeK(), GameData.getCakeF());
-						string[] sk = sd.Split('\t');
+						string block = j.getStr("ddd");
+						block = w.hukugo(block, GameData.getCakeK(), GameData.getCakeF());
+						string[] fields = block.Split('\t');
 						bool isNG = false;
-						if (rank != int.Parse(sk[1]))
+						if (rank != int.Parse(fields[1]))
 						{
 							isNG = true;
 						}
-						if (rd.entryNum != int.Parse(sk[2]))
+						if (rd.entryNum != int.Parse(fields[2]))
 						{
 							isNG = true;
 						}
 
 						string hash1 = string.Empty;
-						for (int i = 0; i < sk.Length - 1; i++)
+						for (int i = 0; i < fields.Length - 1; i++)
 						{
-							if (sk[i].Trim().Length < 1)
+							if (fields[i].Trim().Length < 1)
 							{
 								continue;
 							}
 
 							// Blank fields are skipped, so they do not take part in the hash.
-							hash1 = hash1 + sk[i] + "\t";
+							hash1 = hash1 + fields[i] + "\t";
 						}
 						hash1 = MyWork.hash(hash1, GameData.getCakeS());
                         hash1 = hash1.Trim();
 
-						string hash2 = sk[sk.Length - 1].Trim();
+						string hash2 = fields[fields.Length - 1].Trim();
 
 						hash1 = MyWork.hashToString(hash1);
 						hash2 = MyWork.hashToString(hash2);
@@ -447,15 +447,15 @@ namespace Home
 						{
 							gd.addCake(GameData.Cake.NET_RECEIVE);
 						}
-						if (int.Parse(sk[3]) > 0)
+						if (int.Parse(fields[3]) > 0)
 						{
 							gd.addCake(GameData.Cake.NET_SEND);
 						}
-						if (int.Parse(sk[4]) > 0)
+						if (int.Parse(fields[4]) > 0)
 						{
 							gd.addCake(GameData.Cake.NET_SEND_HASH);
 						}
-                        if (int.Parse(sk[5]) > 0)
+                        if (int.Parse(fields[5]) > 0)
                         {
                             gd.sd.gold_ng = true;
                         }
@@ -733,7 +733,7 @@ namespace Home
 		void makeRankResult()
 		{
 			SimpleRankingData.RankingData rd = gd.sd.rankData.rankData[rankingIndex];
-			int Ennum = rd.entryNum;
+			int entryNum = rd.entryNum;
 			int rank = rd.rank;
 
 			//報酬を設定する
@@ -742,7 +742,7 @@ namespace Home
 			// 500 entries and rank 100 that gives 400. A rank beyond the cap gives a negative
 			// value, which is raised to 50. At 10000 or more entries the amount doubles, e.g. rank
 			// 5 gives 995 × 2 = 1990.
-			int deviation = Ennum;
+			int deviation = entryNum;
 			if (deviation > 1000)
 			{
 				deviation = 1000;
@@ -752,7 +752,7 @@ namespace Home
 			{
 				gold = 50;
 			}
-			if (Ennum >= 10000)
+			if (entryNum >= 10000)
 			{
 				gold = gold * 2;
 			}
@@ -775,10 +775,10 @@ namespace Home
 		void merit_infoInit()
 		{
 			SimpleRankingData.RankingData rd = gd.sd.rankData.rankData[rankingIndex];
-			int Ennum = rd.entryNum;
+			int entryNum = rd.entryNum;
 			// One flag per RankingMerit value. The index i is cast back to that enum for its text
 			// and threshold.
-			bool[] merits = gd.calcRankingMerit(Ennum);
+			bool[] merits = gd.calcRankingMerit(entryNum);
 
 			bool rankingMerit = false;
 			for (int i = 0; i < merits.Length; i++)
