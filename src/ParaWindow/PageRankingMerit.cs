@@ -27,17 +27,17 @@ namespace ParaWindow{
 
 			string text = string.Empty;
 			for (int i = 0; i < this.gd.getRankingMeritEntryNumMax (); i++) {
-								GameData.RankingMerit rike = (GameData.RankingMerit)i;
-				if (gd.isRankingMerit (rike)) {
-					text += this.gd.getRankingMeritText(rike) + "\n";
+								GameData.RankingMerit merit = (GameData.RankingMerit)i;
+				if (gd.isRankingMerit (merit)) {
+					text += this.gd.getRankingMeritText(merit) + "\n";
 				}else{
                     if (!SaveData.english)
                     {
-                        text += "?????:参加者" + this.gd.getRankingMeritEntryNum(rike) + "人でｱﾝﾛｯｸ\n";
+                        text += "?????:参加者" + this.gd.getRankingMeritEntryNum(merit) + "人でｱﾝﾛｯｸ\n";
                     }
                     else
                     {
-                        text += "?????:Unlock by " + this.gd.getRankingMeritEntryNum(rike) + " people\n";
+                        text += "?????:Unlock by " + this.gd.getRankingMeritEntryNum(merit) + " people\n";
                     }
 				}
 						}
