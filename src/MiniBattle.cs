@@ -258,7 +258,7 @@ public class MiniBattle : MonoBehaviour {
 				gd.seSelect();
 				op_s++;
 				textw.reset();
-				setWait(1f-0.5f);
+				setWait(0.5f);
 			}
 		}
 
@@ -1958,14 +1958,14 @@ public class MiniBattle : MonoBehaviour {
 		}
 		Debug.Log("今回のミニバトルのミミックの数は"+mimicnum);
 
-		mimicnum=0;
+		int boxnum=0;
 		for(int i=0;i < minib.boxF.Length;i++) {
 			minib.boxF[i]=w.kakuritu(20);
 			if(minib.boxF[i]) {
-				mimicnum++;
+				boxnum++;
 			}
 		}
-		Debug.Log("今回のミニバトルの宝箱の数は"+mimicnum);
+		Debug.Log("今回のミニバトルの宝箱の数は"+boxnum);
 
 		//保存
 		gd.sd.minib_data=minib;
