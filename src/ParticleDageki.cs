@@ -59,7 +59,7 @@ public class ParticleDageki : MonoBehaviour {
 							Destroy (this.gameObject);
 						}
 					}else{
-						GameObject ob = Instantiate (this.ob_base) as GameObject;
+						GameObject ob = Instantiate (this.ob_base);
 			ob.transform.SetParent (this.tra);
 						ob.transform.localPosition = Random.insideUnitCircle*radius;
 				// The copy's scale goes to its children and the parent is reset to one, so
